@@ -88,15 +88,17 @@ public class TileColorManager : MonoBehaviour
         var tile = tilemap.GetTile(position);
         if (tile != null)
         {
-            // Creates a new Tile each time the view is applied and reuses the original sprite;
-            // non-Tile tiles get no sprite.
+            // Creates a new Tile in the given color each time the view is applied and reuses the
+            // original sprite; non-Tile tiles get no sprite.
             var newTile = ScriptableObject.CreateInstance<Tile>();
             newTile.sprite = (tile as Tile)?.sprite;
+            ApplyMaterialColor(newTile, color);
             tilemap.SetTile(position, newTile);
         }
     }
 
     void ApplyMaterialColor(Tile tile, Color color)
     {
+        tile.color = color;
     }
 }

@@ -142,12 +142,19 @@ public class SceneTests
     }
 
     [Fact]
-    public void TSwapsEveryTileForTheDebugViewAndTAgainPutsTheOriginalsBack()
+    public void TColoursEveryTileByItsTypeAndTAgainPutsTheOriginalsBack()
     {
         TileBase[] Tiles() => scene.tilemap.cellBounds.allPositionsWithin.Select(scene.tilemap.GetTile).ToArray();
         TileBase[] originals = Tiles();
         Output("key T");
-        Assert.All(Tiles().Zip(originals), pair => Assert.NotSame(pair.Second, pair.First));
+        Color Expected(TileBase original) => original.name switch
+        {
+            "grass" => new Color(0f, 1f, 0f),
+            "dirt" => new Color(0.6f, 0.4f, 0.2f),
+            _ => Color.white,
+        };
+        Assert.Equal(originals.Select(Expected), Tiles().Cast<Tile>().Select(t => t.color));
+        Assert.Equal(3, originals.Select(Expected).Distinct().Count());
         Output("key T");
         Assert.Equal(originals, Tiles());
     }
