@@ -189,8 +189,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; set; } = 800;
-        public static int height { get; set; } = 600;
+        public static int width { get; set; }
+        public static int height { get; set; }
     }
 
     public static class Debug
