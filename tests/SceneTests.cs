@@ -226,11 +226,12 @@ public class SceneTests
         scene.dogNeeds.interactions = null;
         HoverEffect label = new GameObject("Label").AddComponent<HoverEffect>();
         var errors = new StringWriter();
+        var standardError = Console.Error;
         Console.SetError(errors);
         Load();
         Output("run 1");
         label.OnPointerEnter(null);
-        Console.SetError(new StreamWriter(Console.OpenStandardError()) { AutoFlush = true });
+        Console.SetError(standardError);
         Assert.Equal(new[] { "Image component not found on this GameObject.", "Interactions component is missing or not assigned." },
             errors.ToString().Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries));
         Assert.True(scene.dogNeeds.needShit < 100f);
