@@ -105,8 +105,8 @@ public class CameraController : MonoBehaviour
             // Calculate the bounds' limits in world space
             var bounds = cameraBounds.bounds;
             // The limits are inset by half the view so the view's edges, not its centre, stay
-            // inside the box. If the view is wider than the box, minX exceeds maxX and Mathf.Clamp
-            // returns maxX.
+            // inside the box. If the view is wider or taller than the box, the lower limit exceeds
+            // the upper, so it is held at the upper and the camera stays put there.
             float minX = bounds.min.x + (camWidth / 2);
             float maxX = bounds.max.x - (camWidth / 2);
             float minY = bounds.min.y + (camHeight / 2);
@@ -114,8 +114,8 @@ public class CameraController : MonoBehaviour
 
             // Clamp the camera position within these limits
             Vector3 clampedPos = transform.position;
-            clampedPos.x = Mathf.Clamp(clampedPos.x, minX, maxX);
-            clampedPos.y = Mathf.Clamp(clampedPos.y, minY, maxY);
+            clampedPos.x = Mathf.Clamp(clampedPos.x, Mathf.Min(minX, maxX), maxX);
+            clampedPos.y = Mathf.Clamp(clampedPos.y, Mathf.Min(minY, maxY), maxY);
 
             transform.position = clampedPos;
         }

@@ -73,6 +73,13 @@ public class SceneTests
         Assert.Equal(10f, scene.camera.orthographicSize);
         Assert.Equal(1.667f, Camera.x, 0.01f);
         Assert.Equal(0f, Camera.y, 0.01f);
+
+        // A zoom range whose widest view outgrows the bounds holds the camera at the upper
+        // limits, frame after frame.
+        scene.camera.GetComponent<CameraController>().maxZoom = 15f;
+        Output("scroll -10", "run 0.1");
+        Assert.Equal(-5f, Camera.x, 0.001f);
+        Assert.Equal(-5f, Camera.y, 0.001f);
     }
 
     [Fact]

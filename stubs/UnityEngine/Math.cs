@@ -114,9 +114,11 @@ namespace UnityEngine
     public static class Mathf
     {
         /// <summary>
-        /// Holds value between min and max; where min exceeds max, max wins.
+        /// Holds value between min and max: below min gives min, else above max gives max.
         /// </summary>
-        public static float Clamp(float value, float min, float max) => Math.Min(Math.Max(value, min), max);
+        public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
+
+        public static float Min(float a, float b) => Math.Min(a, b);
     }
 
     public static class Random
