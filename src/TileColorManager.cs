@@ -79,6 +79,7 @@ public class TileColorManager : MonoBehaviour
     {
         foreach (var entry in originalTiles)
         {
+            Destroy(tilemap.GetTile(entry.Key)); // The debug tile made for this cell
             tilemap.SetTile(entry.Key, entry.Value);
         }
     }
@@ -88,8 +89,9 @@ public class TileColorManager : MonoBehaviour
         var tile = tilemap.GetTile(position);
         if (tile != null)
         {
-            // Creates a new Tile in the given color each time the view is applied and reuses the
-            // original sprite; non-Tile tiles get no sprite.
+            // Creates a new Tile in the given color each time the view is applied, which
+            // ResetTileColors destroys, and reuses the original sprite; non-Tile tiles get no
+            // sprite.
             var newTile = ScriptableObject.CreateInstance<Tile>();
             newTile.sprite = (tile as Tile)?.sprite;
             ApplyMaterialColor(newTile, color);

@@ -15,6 +15,14 @@ namespace UnityEngine
         public virtual string name { get => ownName; set => ownName = value; }
 
         public override string ToString() => name;
+
+        /// <summary>
+        /// Frees obj. Here nothing else holds the tiles it is called on, so the garbage collector
+        /// frees them.
+        /// </summary>
+        public static void Destroy(Object obj)
+        {
+        }
     }
 
     public class ScriptableObject : Object
